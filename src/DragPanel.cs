@@ -104,10 +104,6 @@ namespace DragPanelControl
                 // exists, when GetTemplateChild finds nothing.
                 SetContentHeight();
                 ShowOrHideControl();
-
-                // Raises the change callback only if the value was true; otherwise
-                // ShowOrHideControl above has already applied the false state.
-                IsShowContent = false;
                 
             }
             catch
