@@ -22,7 +22,7 @@ namespace DragPanelControl
         /// Set on left-button down over the title or banner and cleared on button up; mouse moves
         /// only reposition the panel while this is true.
         /// </summary>
-        private static bool isDrawing;
+        private static bool isDragging;
         public static readonly DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(DragPanel), new PropertyMetadata("Instructions", new PropertyChangedCallback(TitleChangedCallBack)));
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace DragPanelControl
         public DragPanel()
         {
             this.DefaultStyleKey = typeof(DragPanel);
-            isDrawing = false;
+            isDragging = false;
 
         }
 
@@ -133,7 +133,7 @@ namespace DragPanelControl
             // pointer leaves the strip mid-drag.
             texBlock.CaptureMouse();
 
-            isDrawing = true;
+            isDragging = true;
             try
             {
                 // GetPosition(null) is relative to the window root. The offset is the grab point
@@ -150,7 +150,7 @@ namespace DragPanelControl
 
         private void titleContainer_MouseMove(object sender, MouseEventArgs e)
         {
-            if (isDrawing)
+            if (isDragging)
             {
                 try
                 {
@@ -172,7 +172,7 @@ namespace DragPanelControl
             TextBlock texBlock = sender as TextBlock;
             // Releasing capture lets other elements get mouse input again after the drag.
             texBlock.ReleaseMouseCapture();
-            isDrawing = false;
+            isDragging = false;
         }
 
         private void bannar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -180,7 +180,7 @@ namespace DragPanelControl
             Rectangle rect = sender as Rectangle;
             rect.CaptureMouse();
 
-            isDrawing = true;
+            isDragging = true;
             try
             {
                 Point p = e.GetPosition(null);
@@ -194,7 +194,7 @@ namespace DragPanelControl
         private void bannar_MouseMove(object sender, MouseEventArgs e)
         {
 
-            if (isDrawing)
+            if (isDragging)
             {
                 try
                 {
@@ -212,7 +212,7 @@ namespace DragPanelControl
         {
             Rectangle rect = sender as Rectangle;
             rect.ReleaseMouseCapture();
-            isDrawing = false;
+            isDragging = false;
         }
 
         /// <summary>
