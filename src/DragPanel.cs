@@ -220,10 +220,10 @@ namespace DragPanelControl
         /// </summary>
         private static void TitleChangedCallBack(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            (obj as DragPanel).OnTextChangedCallBack(e);
+            (obj as DragPanel).OnTitleChangedCallBack(e);
         }
 
-        private void OnTextChangedCallBack(DependencyPropertyChangedEventArgs e)
+        private void OnTitleChangedCallBack(DependencyPropertyChangedEventArgs e)
         {
             // Before the template is applied, the "title" Run is absent and the update is skipped;
             // OnApplyTemplate copies Title in later.
