@@ -82,7 +82,6 @@ namespace DragPanelControl
             base.OnApplyTemplate();
             try
             {
-                Canvas content = GetTemplateChild("Content") as Canvas;
                 Rectangle bannar = GetTemplateChild("Bannar") as Rectangle;
                 TextBlock titleContainer = GetTemplateChild("TitleContainer") as TextBlock;
                 titleContainer.MouseLeftButtonDown += new MouseButtonEventHandler(titleContainer_MouseLeftButtonDown);
@@ -97,8 +96,6 @@ namespace DragPanelControl
                 TextBlock autoExpand = GetTemplateChild("AutoExpand") as TextBlock;
                 autoExpand.MouseLeftButtonDown += new MouseButtonEventHandler(autoExpand_MouseLeftButtonDown);
                 
-
-                Rectangle GroupCanvas = GetTemplateChild("GroupCanvas") as Rectangle;
 
                 // These run here because the property callbacks may fire before the template
                 // exists, when GetTemplateChild finds nothing.
